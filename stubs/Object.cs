@@ -31,6 +31,8 @@ namespace UnityEngine
             go.Root.kept = true;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object => Loop.All<T>().ToArray();
+
         public static GameObject Instantiate(GameObject original)
         {
             var map = new Dictionary<object, object>();
