@@ -98,6 +98,8 @@ public partial class Host
         Console.WriteLine(scene == 0 ? "scene 0: menu" : "scene 1: game");
         foreach (Image logo in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.name == "Logo"))
             Console.WriteLine($"  logo alpha {logo.color.a:0.00}");
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.sprite != null && i.enabled))
+            Console.WriteLine($"  {image.name} shows {image.sprite.name}");
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             Console.WriteLine($"  {text.name}: \"{text.text}\" {text.color}");
         var panels = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.name).Where(n => n.EndsWith("Pnl") || n == "TimeImg" || n == "Rank");
@@ -111,11 +113,17 @@ public partial class Host
                 (ball.transform.GetChild(0).gameObject.activeSelf ? ", shield" : "") +
                 (ball.GetComponent<SpriteRenderer>().enabled ? "" : ", hidden"));
         }
+        foreach (Circle ring in UnityEngine.Object.FindObjectsOfType<Circle>().Where(c => ball == null || c.transform.position.y + 3 > ball.transform.position.y).Take(1))
+            Console.WriteLine($"  next ring: y {ring.transform.position.y:0.0}, {Segment(ring, 270)} at the bottom, {Segment(ring, 90)} at the top");
         foreach (Egg egg in UnityEngine.Object.FindObjectsOfType<Egg>())
             Console.WriteLine($"  replay ball falling: y {egg.transform.position.y:0.00}");
         Console.WriteLine($"  camera y {Camera.main.transform.position.y:0.00}; rings {GameObject.Find("Circles").transform.childCount};" +
             $" props {GameObject.Find("Props").transform.childCount} ({UnityEngine.Object.FindObjectsOfType<BombProp>().Length} bombs)");
     }
+
+    /// <summary>The colour of the ring's segment that stands at this angle.</summary>
+    private static string Segment(Circle ring, float degrees) =>
+        ring.transform.GetChild((int)(((degrees - ring.transform.eulerAngles.z + 45) % 360 + 360) % 360 / 90)).tag;
 
     private static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, string tag = null)
     {
