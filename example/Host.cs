@@ -118,7 +118,8 @@ public partial class Host
         foreach (Egg egg in UnityEngine.Object.FindObjectsOfType<Egg>())
             Console.WriteLine($"  replay ball falling: y {egg.transform.position.y:0.00}");
         Console.WriteLine($"  camera y {Camera.main.transform.position.y:0.00}; rings {GameObject.Find("Circles").transform.childCount};" +
-            $" props {GameObject.Find("Props").transform.childCount} ({UnityEngine.Object.FindObjectsOfType<BombProp>().Length} bombs)");
+            $" props {GameObject.Find("Props").transform.childCount} ({UnityEngine.Object.FindObjectsOfType<BombProp>().Length} bombs);" +
+            $" sky tiles {UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Count(s => s.name.StartsWith("Sky"))}");
     }
 
     /// <summary>The colour of the ring's segment that stands at this angle.</summary>

@@ -44,5 +44,40 @@ public abstract class Play : IDisposable
         return output.ToString().Substring(start);
     }
 
+    /// <summary>Plays as a player would: taps the ball up through the segments of its own colour,
+    /// resting below and inside each ring until the right segment comes round. Stops when the ball
+    /// is gone, has passed the rings or the time is up; returns what was printed.</summary>
+    protected string Climb(int rings, float seconds = 60)
+    {
+        int start = output.GetStringBuilder().Length;
+        Circle last = null;
+        for (int frame = 0; frame < seconds * 60; frame++)
+        {
+            GameObject ball = GameObject.FindWithTag("Player");
+            var pc = ball?.GetComponent<PlayerController>();
+            if (pc == null) break;
+            float y = ball.transform.position.y, vy = ball.GetComponent<Rigidbody2D>().velocity.y;
+            Circle ring = null;
+            foreach (Circle c in UnityEngine.Object.FindObjectsOfType<Circle>())
+                if (c.transform.position.y + 3.6f > y && (ring == null || c.transform.position.y < ring.transform.position.y)) ring = c;
+            if (ring == null) { host.Command("wait 0.017"); continue; }
+            if (ring != last && rings-- == 0) break;
+            last = ring;
+            float r = ring.transform.position.y, speed = ring.rotSpeed;
+            bool below = y < r - 3;
+            bool open = Free(ring, below ? 270 : 90, pc.M_Color, speed);
+            float rest = below ? r - 6 : r - 0.8f;
+            host.Command(open && vy < 5 || !open && y < rest && vy < 0 ? "tap" : "wait 0.017");
+        }
+        return output.ToString().Substring(start);
+    }
+
+    /// <summary>Whether the segment of this colour stands at the angle, and will for 0.4 s more.</summary>
+    private static bool Free(Circle ring, float degrees, string color, float speed)
+    {
+        float local = ((degrees - ring.transform.eulerAngles.z + 45) % 360 + 360) % 360;
+        return ring.transform.GetChild((int)(local / 90)).tag == color && local % 90 > 0.4f * speed + 10;
+    }
+
     public void Dispose() => Console.SetOut(console);
 }
