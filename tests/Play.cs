@@ -45,13 +45,14 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>Plays as a player would: taps the ball up through the segments of its own colour,
-    /// resting below and inside each ring until the right segment comes round. Stops when the ball
-    /// is gone, has passed the rings or the time is up; returns what was printed.</summary>
-    protected string Climb(int rings, float seconds = 60)
+    /// resting below and inside each ring until the right segment comes round. After the rings it
+    /// rests below the next one for the seconds given. Stops when the ball is gone; returns what
+    /// was printed.</summary>
+    protected string Climb(int rings, float rest = 0)
     {
         int start = output.GetStringBuilder().Length;
         Circle last = null;
-        for (int frame = 0; frame < seconds * 60; frame++)
+        for (int frame = 0; frame < 3600; frame++)
         {
             GameObject ball = GameObject.FindWithTag("Player");
             var pc = ball?.GetComponent<PlayerController>();
@@ -60,14 +61,13 @@ public abstract class Play : IDisposable
             Circle ring = null;
             foreach (Circle c in UnityEngine.Object.FindObjectsOfType<Circle>())
                 if (c.transform.position.y + 3.6f > y && (ring == null || c.transform.position.y < ring.transform.position.y)) ring = c;
-            if (ring == null) { host.Command("wait 0.017"); continue; }
-            if (ring != last && rings-- == 0) break;
-            last = ring;
-            float r = ring.transform.position.y, speed = ring.rotSpeed;
+            if (ring != null && ring != last) rings--;
+            last = ring ?? last;
+            if (rings < 0 && (rest -= 1 / 60f) < 0) break;
+            float r = ring?.transform.position.y ?? y + 8;
             bool below = y < r - 3;
-            bool open = Free(ring, below ? 270 : 90, pc.M_Color, speed);
-            float rest = below ? r - 6 : r - 0.8f;
-            host.Command(open && vy < 5 || !open && y < rest && vy < 0 ? "tap" : "wait 0.017");
+            bool open = rings >= 0 && ring != null && Free(ring, below ? 270 : 90, pc.M_Color, ring.rotSpeed);
+            host.Command(open && vy < 5 || !open && y < (below ? r - 6 : r - 0.8f) && vy < 0 ? "tap" : "wait 0.017");
         }
         return output.ToString().Substring(start);
     }
