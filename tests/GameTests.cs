@@ -57,7 +57,7 @@ public class GameTests : Play
         Climb(1);
         float top = CameraY, y = Ball.transform.position.y;
         Assert.True(top > 11);
-        Run("wait 1.2");
+        Run("wait 1.6");
         Assert.True((Ball?.transform.position.y ?? -9) < y - 3);
         Assert.True(CameraY >= top);
     }

@@ -46,8 +46,9 @@ public abstract class Play : IDisposable
 
     /// <summary>Plays as a player would: taps the ball up through the segments of its own colour,
     /// resting below and inside each ring until the right segment comes round. After the rings it
-    /// rests below the next one for the seconds given. Stops when the ball is gone; returns what
+    /// enters the next one and rests there for the seconds given. Stops when the ball is gone; returns what
     /// was printed.</summary>
+    public static bool Log;
     protected string Climb(int rings, float rest = 0)
     {
         int start = output.GetStringBuilder().Length;
@@ -63,20 +64,21 @@ public abstract class Play : IDisposable
                 if (c.transform.position.y + 3.6f > y && (ring == null || c.transform.position.y < ring.transform.position.y)) ring = c;
             if (ring != null && ring != last) rings--;
             last = ring ?? last;
-            if (rings < 0 && (rest -= 1 / 60f) < 0) break;
             float r = ring?.transform.position.y ?? y + 8;
             bool below = y < r - 3;
-            bool open = rings >= 0 && ring != null && Free(ring, below ? 270 : 90, pc.M_Color, ring.rotSpeed);
+            if (rings < 0 && (rest <= 0 || !below && (rest -= 1 / 60f) <= 0)) break;
+            bool open = ring != null && (below ? y > r - 6.5f : rings >= 0) && Free(ring, below ? 270 : 90, pc.M_Color, ring.rotSpeed * ((r + (below ? -3 : 3) - y) / 8 + 0.2f));
+            if (Log) Console.WriteLine($"{Time.time:0.00} y={y:0.00} vy={vy:0.0} {pc.M_Color} shield={ball.transform.GetChild(0).gameObject.activeSelf} r={r:0.0} open={open} rings={rings}");
             host.Command(open && vy < 5 || !open && y < (below ? r - 6 : r - 0.8f) && vy < 0 ? "tap" : "wait 0.017");
         }
         return output.ToString().Substring(start);
     }
 
-    /// <summary>Whether the segment of this colour stands at the angle, and will for 0.4 s more.</summary>
-    private static bool Free(Circle ring, float degrees, string color, float speed)
+    /// <summary>Whether the segment of this colour stands at the angle, and will while the ring turns that much more.</summary>
+    private static bool Free(Circle ring, float degrees, string color, float turn)
     {
         float local = ((degrees - ring.transform.eulerAngles.z + 45) % 360 + 360) % 360;
-        return ring.transform.GetChild((int)(local / 90)).tag == color && local % 90 > 0.4f * speed + 10;
+        return ring.transform.GetChild((int)(local / 90)).tag == color && local % 90 > turn + 10;
     }
 
     public void Dispose() => Console.SetOut(console);
