@@ -55,11 +55,15 @@ public class GameTests : Play
         OpenMenu();
         Run("click ClassicBtn", "tap");
         Climb(1);
-        float top = CameraY, y = Ball.transform.position.y;
-        Assert.True(top > 11);
-        Run("wait 1.6");
-        Assert.True((Ball?.transform.position.y ?? -9) < y - 3);
-        Assert.True(CameraY >= top);
+        float top = CameraY, low = Ball.transform.position.y;
+        for (int i = 0; i < 40 && !Run("wait 0.05").Contains("death"); i++)
+        {
+            Assert.True(CameraY >= top);
+            top = CameraY;
+            low = System.Math.Min(low, Ball.transform.position.y);
+        }
+        Assert.True(top > 15);
+        Assert.True(low < top - 7);
     }
 
     [Fact]

@@ -48,7 +48,6 @@ public abstract class Play : IDisposable
     /// resting below and inside each ring until the right segment comes round. After the rings it
     /// enters the next one and rests there for the seconds given. Stops when the ball is gone; returns what
     /// was printed.</summary>
-    public static bool Log;
     protected string Climb(int rings, float rest = 0)
     {
         int start = output.GetStringBuilder().Length;
@@ -67,8 +66,7 @@ public abstract class Play : IDisposable
             float r = ring?.transform.position.y ?? y + 8;
             bool below = y < r - 3;
             if (rings < 0 && (rest <= 0 || !below && (rest -= 1 / 60f) <= 0)) break;
-            bool open = ring != null && (below ? y > r - 6.5f : rings >= 0) && Free(ring, below ? 270 : 90, pc.M_Color, ring.rotSpeed * ((r + (below ? -3 : 3) - y) / 8 + 0.2f));
-            if (Log) Console.WriteLine($"{Time.time:0.00} y={y:0.00} vy={vy:0.0} {pc.M_Color} shield={ball.transform.GetChild(0).gameObject.activeSelf} r={r:0.0} open={open} rings={rings}");
+            bool open = ring != null && (below ? y > r - 6.5f : rings >= 0) && Free(ring, below ? 270 : 90, pc.M_Color, ring.rotSpeed * ((r + (below ? -3 : 3) - y) / 10 + 0.1f));
             host.Command(open && vy < 5 || !open && y < (below ? r - 6 : r - 0.8f) && vy < 0 ? "tap" : "wait 0.017");
         }
         return output.ToString().Substring(start);
