@@ -16,8 +16,10 @@ public partial class Host
     private readonly Dictionary<string, (GameObject button, Action click)> buttons = new Dictionary<string, (GameObject, Action)>();
     public int scene;
 
-    public static void Main()
+    /// <summary>An optional argument seeds Random, so that a run can be repeated.</summary>
+    public static void Main(string[] args)
     {
+        if (args.Length > 0) UnityEngine.Random.InitState(int.Parse(args[0]));
         var host = new Host();
         string line;
         while (!Loop.quit && (line = Console.ReadLine()) != null)
