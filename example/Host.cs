@@ -14,7 +14,7 @@ using UnityEngine.UI;
 public partial class Host
 {
     private readonly Dictionary<string, (GameObject button, Action click)> buttons = new Dictionary<string, (GameObject, Action)>();
-    public int scene;
+    private int scene;
 
     /// <summary>An optional argument seeds Random, so that a run can be repeated.</summary>
     public static void Main(string[] args)

@@ -170,7 +170,7 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None, Escape }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
     public struct Touch
     {
         public TouchPhase phase;
