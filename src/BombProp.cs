@@ -48,7 +48,8 @@ public class BombProp : MonoBehaviour
                 ani.SetInteger("BombInt", bombInt);
                 Destroy(this.gameObject, 0.8f);
                 // The bomb leaves the list at once but lives 0.8s more for its animation. A timed
-                // explosion never hurts the ball.
+                // explosion never hurts the ball, and isBomb keeps it from going off again at a touch.
+                isBomb = true;
                 gc.bombList.Remove(this);
             }
             else if(bombTime <= 0.5f && bombInt > 1)
@@ -93,7 +94,7 @@ public class BombProp : MonoBehaviour
             }
             //sound
             gc.PlayAudioSound(6);
-            // isBomb makes close contact trigger only once.
+            // isBomb makes the bomb go off only once.
             isBomb = true;
             PlayerController pc = playerTrans.GetComponent<PlayerController>();
             Destroy(this.gameObject, 0.8f);

@@ -9,6 +9,7 @@ using UnityEngine.UI;
 public class FirstPlayGame : MonoBehaviour
 {
     public static bool isShowLogo = false;
+    private static FirstPlayGame kept;
     [SerializeField]
     private Image tormetoLogo;
     [SerializeField]
@@ -30,6 +31,9 @@ public class FirstPlayGame : MonoBehaviour
             audio.enabled = true;
         }
         // Kept across scene loads so the coroutine can still call JudgeFirst after a scene change.
+        // A later load of the menu brings its own, which replaces the one kept before.
+        if (kept != null) Destroy(kept.gameObject);
+        kept = this;
         DontDestroyOnLoad(this);
     }
 

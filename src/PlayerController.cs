@@ -278,6 +278,7 @@ public class PlayerController : MonoBehaviour
         float times = 0f;
         bool isShow = true;
         float time = 0f;
+        bool controlBack = false;
         while (time < 2f)
         {
             times += Time.deltaTime;
@@ -287,10 +288,12 @@ public class PlayerController : MonoBehaviour
                 m_SpriteRenderer.enabled = isShow;
                 times = 0f;
             }
-            // Control comes back after 0.3s while the flicker keeps going until 2s.
-            if(time > 0.3f)
+            // Control comes back once, after 0.3s, while the flicker keeps going until 2s; a death
+            // after that keeps it lost.
+            if(time > 0.3f && !controlBack)
             {
                 canControl = true;
+                controlBack = true;
             }
 
             yield return new WaitForEndOfFrame();
@@ -299,8 +302,8 @@ public class PlayerController : MonoBehaviour
 
         m_SpriteRenderer.enabled = true;
 
-        // The collider stays a trigger if invisibility began meanwhile.
-        if(!inInvisible)
+        // The collider stays a trigger if invisibility began meanwhile; it is gone if the ball died.
+        if(!inInvisible && GetComponent<Collider2D>() != null)
         GetComponent<Collider2D>().isTrigger = false;
     }
 

@@ -107,14 +107,15 @@ public class PropTests : Play
     }
 
     [Fact]
-    public void ABombInReachCountsDownThreeTwoOneAndBlowsUpHarmlessly()
+    public void ABombInReachCountsDownThreeTwoOneAndBlowsUpHarmlesslyEvenAtATouch()
     {
         OpenMenu(18);
         Run("click PropBtn", "tap");
-        string countdown = Climb(0, 5);
+        string countdown = "";
+        for (int i = 0; i < 50 && !countdown.Contains("sound: bomb"); i++) countdown += Climb(0, 0.1f);
         Assert.Equal(3, Count(countdown, "sound: heartbeat"));
-        Assert.Contains("sound: bomb", countdown);
-        Assert.DoesNotContain("death", countdown + Run("screen"));
+        Ball.transform.position = Object.FindObjectsOfType<BombProp>().Single().transform.position;
+        Assert.DoesNotContain("death", countdown + Run("wait 0.5", "screen"));
     }
 
     [Fact]
@@ -147,7 +148,7 @@ public class PropTests : Play
         Assert.Contains("setAction(ACTION_SEND)", share);
         Assert.Contains("putExtra(EXTRA_STREAM, android.net.Uri.parse(file://", share);
         Assert.Contains("putExtra(EXTRA_TEXT, Can you beat my score?)", share);
-        Assert.Contains("setType(image/jpeg)", share);
+        Assert.Contains("setType(image/png)", share);
         Assert.Contains("currentActivity.startActivity(android.content.Intent.createChooser(", share);
         Assert.DoesNotContain("screenshot", Run("wait 0.5", "click ShareBtn"));
         Run("wait 1", "click ClassicBtn", "wait 2");
