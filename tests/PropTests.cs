@@ -114,6 +114,7 @@ public class PropTests : Play
         string countdown = "";
         for (int i = 0; i < 50 && !countdown.Contains("sound: bomb"); i++) countdown += Climb(0, 0.1f);
         Assert.Equal(3, Count(countdown, "sound: heartbeat"));
+        Assert.Contains("sound: bomb", countdown);
         Ball.transform.position = Object.FindObjectsOfType<BombProp>().Single().transform.position;
         Assert.DoesNotContain("death", countdown + Run("wait 0.5", "screen"));
     }
