@@ -15,7 +15,7 @@ public class BombProp : MonoBehaviour
 
     private Animator ani;
 
-    private float circleRadious = 5f;
+    private float circleRadius = 5f;
     private GameController gc;
 
     /// <summary>
@@ -80,7 +80,7 @@ public class BombProp : MonoBehaviour
 
         dis = Vector2.Distance(playerTrans.position, transform.position);
 
-        if (dis < disToCircle + circleRadious && bombTime == 10f)
+        if (dis < disToCircle + circleRadius && bombTime == 10f)
         {
             bombTime = 3.5f;
         }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class CameraFlw : MonoBehaviour
 {
     private Transform playerTrans;
-    private float smothing = 5;
+    private float smoothing = 5;
     private float yoff = 5;
     private Vector3 originalPos;
     private bool gameOver;
@@ -42,13 +42,13 @@ public class CameraFlw : MonoBehaviour
         }
         else
         {
-            transform.position = Vector3.Lerp(transform.position, new Vector3(0, Mathf.Clamp(playerTrans.position.y, 10, playerTrans.position.y), -10), 10 * smothing * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(0, Mathf.Clamp(playerTrans.position.y, 10, playerTrans.position.y), -10), 10 * smoothing * Time.deltaTime);
         }
     }
 
     private void Follow()
     {
-        transform.position = Vector3.Lerp(transform.position, new Vector3(0, yMin, -10), smothing * Time.deltaTime);
+        transform.position = Vector3.Lerp(transform.position, new Vector3(0, yMin, -10), smoothing * Time.deltaTime);
     }
 
     public void Gameover()

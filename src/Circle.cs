@@ -10,7 +10,7 @@ public class Circle : MonoBehaviour
     public Collider2D[] Colliders { get => colliders; }
 
     //for clear 
-    public Transform PlayerTtrans { set => playerTrans = value; }
+    public Transform PlayerTrans { set => playerTrans = value; }
     private Transform playerTrans;
     public GameController Gc { set => gc = value; }
     private GameController gc;

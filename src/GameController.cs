@@ -165,7 +165,7 @@ public class GameController : MonoBehaviour
         circlePrefab.GetComponent<Circle>().SetCollider2D("Green");
     }
 
-    private void SetCircieHseCreated()
+    private void SetCircleHasCreated()
     {
         foreach (Circle circle in circleHasCreated)
         {
@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
     public void ChangeCircle()
     {
         SetCirclePrefab();
-        SetCircieHseCreated();
+        SetCircleHasCreated();
     }
 
     /// <summary>
@@ -196,7 +196,7 @@ public class GameController : MonoBehaviour
         Circle circle = circleClone.GetComponent<Circle>();
         if (pc != null)
         {
-            circle.PlayerTtrans = pc.transform;
+            circle.PlayerTrans = pc.transform;
         }
         circle.Gc = this;
         circleHasCreated.Add(circle);
@@ -440,7 +440,7 @@ public class GameController : MonoBehaviour
         pc = playerClone.GetComponent<PlayerController>();
         foreach (Circle circle in circleHasCreated)
         {
-            circle.PlayerTtrans = playerClone.transform;
+            circle.PlayerTrans = playerClone.transform;
         }
         AppointPlayer(playerClone.transform);
     }
@@ -452,7 +452,7 @@ public class GameController : MonoBehaviour
         }
     }
 
-    public void GetRewrdProp()
+    public void GetRewardProp()
     {
         PlayAudioSound(1);
         int num = 1;

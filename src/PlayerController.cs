@@ -45,7 +45,7 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Controll();
+        Control();
         AniControl();
 
         //是否在双倍时间
@@ -84,7 +84,7 @@ public class PlayerController : MonoBehaviour
             {
                 isInvisibleTwinkle = true;
                 //开启一个协程，用于让角色最后三秒闪烁
-                StartCoroutine(InvicibleTwinkle());
+                StartCoroutine(InvisibleTwinkle());
             }
         }
     }
@@ -102,7 +102,7 @@ public class PlayerController : MonoBehaviour
         rbody2d = GetComponent<Rigidbody2D>();
         ani = GetComponent<Animator>();
     }
-    private void Controll()
+    private void Control()
     {
         if(Input.GetMouseButtonDown(0) || 
             (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour
 
     public void ChangeMyColor(int colorNum)
     {
-        // While invisible, the colour is only stored. InvicibleTwinkle applies it when
+        // While invisible, the colour is only stored. InvisibleTwinkle applies it when
         // invisibility ends.
         if(inInvisible)
         {
@@ -247,7 +247,7 @@ public class PlayerController : MonoBehaviour
         inInvisible = true;
         GetComponent<Collider2D>().isTrigger = true;
         invisibleTimes = 10f;
-        // A pickup during the final flicker clears the flag, so the running InvicibleTwinkle
+        // A pickup during the final flicker clears the flag, so the running InvisibleTwinkle
         // breaks. The sprite is shown again and the 10s starts over.
         if (isInvisibleTwinkle)
         {
@@ -307,7 +307,7 @@ public class PlayerController : MonoBehaviour
         GetComponent<Collider2D>().isTrigger = false;
     }
 
-    private IEnumerator InvicibleTwinkle()
+    private IEnumerator InvisibleTwinkle()
     {
         bool isShow = true;
         float times = 0f;

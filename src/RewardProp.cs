@@ -28,7 +28,7 @@ public class RewardProp : MonoBehaviour
             // 0.8s more for the child's "Ding" animation.
             GetComponent<SpriteRenderer>().enabled = false;
             Destroy(GetComponent<Collider2D>());
-            gc.GetRewrdProp();
+            gc.GetRewardProp();
             Destroy(gameObject, 0.8f);
         }
     }
