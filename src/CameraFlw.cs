@@ -88,9 +88,8 @@ public class CameraFlw : MonoBehaviour
         {
             time += Time.deltaTime;
             if (time >= 0.8f) { break; }
-            Vector3 previousPos = transform.position;
             Vector2 v = Random.insideUnitCircle * 0.1f;
-            transform.position = previousPos + new Vector3(v.x, v.y, 0);
+            transform.position += new Vector3(v.x, v.y, 0);
             yield return null;
         }
     }

@@ -14,7 +14,7 @@ public class Egg : MonoBehaviour
         gc = GameObject.Find("GameController").GetComponent<GameController>();
         // Acceleration grows with the starting height above -2.5, so the fall takes about 1.39s
         // from any height. From y = 3.26 the distance is 5.76 and a = 6, so t = √(2·5.76/6).
-        a = (float)6/*S移*/ * (transform.position.y + 2.5f) / 5.76f;
+        a = 6f * (transform.position.y + 2.5f) / 5.76f;
         Invoke("LaterPlaySound", 0.1f);
         // The camera collider stays off during the fall.
         cf.m_Collider.enabled = false;
@@ -30,7 +30,7 @@ public class Egg : MonoBehaviour
             transform.Translate((-Vector2.up) * v * Time.deltaTime);
         }
         //匀速部分已经完成,此处为检测匀速部分，但是当前帧数还不够完成
-        if ((transform.position.y - ((v) * Time.deltaTime)) < -2.5f)
+        if ((transform.position.y - (v * Time.deltaTime)) < -2.5f)
         {
             //就让它直接到达匀速运动阶段
             transform.position = new Vector2(0, -2.5f);

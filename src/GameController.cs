@@ -331,8 +331,8 @@ public class GameController : MonoBehaviour
     }
     public void RemoveAllSky()
     {
-        int Count = skys.Count;
-        for (int i = 0; i < Count; i++)
+        int count = skys.Count;
+        for (int i = 0; i < count; i++)
         {
             GameObject skyObj = skys[0];
             skys.RemoveAt(0);

@@ -98,7 +98,7 @@ public class PlayerController : MonoBehaviour
         cf = Camera.main.GetComponent<CameraFlw>();
         gc = GameObject.Find("GameController").GetComponent<GameController>();
         uc = GameObject.Find("Canvas").GetComponent<UiController>();
-        vSpeed = 7f + 2f;
+        vSpeed = 9f;
         rbody2d = GetComponent<Rigidbody2D>();
         ani = GetComponent<Animator>();
     }
