@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8, 9, 12, 13 and 14: the game, scene 1, and the rules they rest on.</summary>
+/// <summary>The game, scene 1, and the rules it rests on.</summary>
 public class GameTests : Play
 {
     private static GameObject Ball => GameObject.FindWithTag("Player");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 7: the menu, scene 0.</summary>
+/// <summary>The menu, scene 0.</summary>
 public class MenuTests : Play
 {
     [Fact]

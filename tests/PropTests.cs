@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10, 11 and 15: time mode, prop mode and sharing, and the rules they rest on.</summary>
+/// <summary>Time mode, prop mode and sharing, and the rules they rest on.</summary>
 public class PropTests : Play
 {
     private static GameObject Ball => GameObject.FindWithTag("Player");
