@@ -48,7 +48,8 @@ public class BombProp : MonoBehaviour
                 ani.SetInteger("BombInt", bombInt);
                 Destroy(this.gameObject, 0.8f);
                 // The bomb leaves the list at once but lives 0.8s more for its animation. A timed
-                // explosion never hurts the ball, and isBomb keeps it from going off again at a touch.
+                // explosion never hurts the ball, and isBomb keeps it from going off again at a
+                // touch.
                 isBomb = true;
                 gc.bombList.Remove(this);
             }

@@ -302,7 +302,8 @@ public class PlayerController : MonoBehaviour
 
         m_SpriteRenderer.enabled = true;
 
-        // The collider stays a trigger if invisibility began meanwhile; it is gone if the ball died.
+        // The collider stays a trigger if invisibility began meanwhile; it is gone if the ball
+        // died.
         if(!inInvisible && GetComponent<Collider2D>() != null)
         GetComponent<Collider2D>().isTrigger = false;
     }
